@@ -6,7 +6,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from an empty engine and records every notification posted.
+// Each test starts from an empty engine with the example's scenes, and records every notification
+// posted.
 public abstract class GameTest : IDisposable {
     protected readonly List<Notification> notes = new List<Notification>();
 
@@ -14,6 +15,7 @@ public abstract class GameTest : IDisposable {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         SingletonPlayerPref.Instance.ShouldFadeIn = false;
+        Scenes.Register();
         foreach (NotificationType type in Types()) {
             NotificationCenter.defaultCenter.addListener(Record, type);
         }

@@ -65,6 +65,7 @@ namespace UnityEngine {
             }
             foreach (GameObject item in all) {
                 item.SendMessage("OnDestroy");
+                item.destroyed = true;
             }
             objects.Clear();
             routines.Clear();

@@ -78,6 +78,10 @@ namespace UnityEngine {
                                v.y + q.w * ty + q.z * tx - q.x * tz,
                                v.z + q.w * tz + q.x * ty - q.y * tx);
         }
+
+        public override string ToString() {
+            return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})", x, y, z, w);
+        }
     }
 
     public static class Mathf {

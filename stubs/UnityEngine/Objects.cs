@@ -34,6 +34,7 @@ namespace UnityEngine {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal bool wasVisible;
+        internal bool destroyed;
         public string tag = "Untagged";
 
         public GameObject(string name) {
@@ -87,7 +88,11 @@ namespace UnityEngine {
             }
         }
 
+        // A destroyed object, still held by some reference, gets no messages.
         public void SendMessage(string methodName, object value = null) {
+            if (destroyed) {
+                return;
+            }
             foreach (MonoBehaviour behaviour in GetComponents<MonoBehaviour>()) {
                 Engine.Invoke(behaviour, methodName, value);
             }
