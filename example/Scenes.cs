@@ -69,7 +69,7 @@ public static class Scenes {
             GameObject button = Child(names[i], panel);
             button.AddComponent<PickPlayer>().Panel = panel;
             button.AddComponent<UIButton>();
-            button.AddComponent<UISprite>().spriteName = i < 2 ? "boton" + names[i].ToLower() : "botonlock";
+            button.AddComponent<UISprite>().spriteName = i == 0 ? "botonback" : i == 1 ? "botongo" : "botonlock";
             if (i > 0) {
                 buttons[i - 1] = button.transform;
             }

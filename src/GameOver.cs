@@ -33,7 +33,6 @@ public class GameOver : MonoBehaviour
                 {
                     if (HZIncentivizedAd.isAvailable("continue-free"))
                     {
-                        // The flag is set before showing the ad but is not posted in this method.
                         videoMessage.varBool = true;
                         HZIncentivizedAd.show("continue-free");
                     }
@@ -42,8 +41,8 @@ public class GameOver : MonoBehaviour
                         // With no ad available, a false video message is posted so listeners can
                         // go on without one.
                         videoMessage.varBool = false;
-                        NotificationCenter.defaultCenter.postNotification(videoMessage);
                     }
+                    NotificationCenter.defaultCenter.postNotification(videoMessage);
                 }
                 else
                 {

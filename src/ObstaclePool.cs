@@ -18,8 +18,8 @@ public class ObstaclePool : MonoBehaviour {
     void Start () {
         Enemies = new GameObject[EnemyPoolSize];
         ActualTouchScreen = false;
-        // Starting at 2 means the first spawn request cannot be skipped by the random gate below.
-        roundsOfEnemies = 2;
+        // Starting at 0 means the first spawn request cannot be skipped by the random gate below.
+        roundsOfEnemies = 0;
 
         // Throws if no object named "GameLogic" is in the scene. All pooled obstacles are parented
         // under it.

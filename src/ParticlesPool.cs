@@ -40,6 +40,7 @@ public class ParticlesPool : MonoBehaviour {
         if (!particleToActivate[0].activeInHierarchy) {
             particleToActivate[0].SetActive(true);
         }
+        particleToActivate[0].GetComponent<Particles>().DissapearCounter = 0f;
         particleToActivate[0].audio.enabled = true;
         particleToActivate[0].transform.position = positionOfParticle;
         particleToActivate[0].audio.Play();
