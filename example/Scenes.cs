@@ -34,12 +34,11 @@ public static class Scenes {
         return marker;
     }
 
-    private static Animation Clips(GameObject owner, params string[] names) {
+    private static void Clips(GameObject owner, params string[] names) {
         Animation animation = owner.AddComponent<Animation>();
         foreach (string name in names) {
             animation.AddClip(name == "Run" || name == "Idle" ? Clip(1f, WrapMode.Loop) : Clip(0.5f, WrapMode.Once), name);
         }
-        return animation;
     }
 
     private static void Body(GameObject owner, float width, float length, bool moving) {

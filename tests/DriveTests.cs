@@ -78,16 +78,19 @@ public class DriveTests : GameTest {
     public void SpawnsPlacePooledEnemiesAndSpeedUpRaisesTheirSpeed() {
         Drive();
         ObstaclePool pool = controller.gameObject.GetComponent<ObstaclePool>();
+        Random.seed = 0;
+        Post(new Notification(NotificationType.OnSpawnObstacle));
+        Assert.Single(Enemies());
         Random.seed = 1;
         Post(new Notification(NotificationType.OnSpawnMultipleObstacles));
-        EnemyBehaviour[] enemies = Enemies();
+        EnemyBehaviour[] enemies = Enemies().Skip(1).ToArray();
         Assert.Equal(2, enemies.Length);
         Assert.NotEqual(enemies[0].transform.position.x, enemies[1].transform.position.x);
         Assert.All(enemies, e => Assert.Contains(pool.PositionsForEnemy, p => p.position.ToString() == e.transform.position.ToString()));
         Assert.All(enemies, e => Assert.Equal(pool.ObstaclesActualSpeed, e.Speed));
         Random.seed = 1;
         Post(new Notification(NotificationType.OnSpawnObstacle));
-        Assert.Equal(3, Enemies().Length);
+        Assert.Equal(4, Enemies().Length);
         Engine.Step(1f / 60f);
 
         Post(new FloatNotification(NotificationType.OnSpeedUp, 5f));
@@ -158,7 +161,7 @@ public class DriveTests : GameTest {
     }
 
     [Fact]
-    public void DamageShowsTheExplosionWithItsSoundForASecond() {
+    public void EachHitShowsTheExplosionWithItsSoundForASecond() {
         Drive();
         Post(new Vector3Notification(NotificationType.OnPlayerReceiveDamage, new Vector3(1f, 0f, 2f)));
         Engine.Step(1f / 60f);
@@ -168,6 +171,9 @@ public class DriveTests : GameTest {
         Assert.True(explosion.audio.isPlaying);
         Run(1.1f);
         Assert.False(explosion.activeSelf);
+        Post(new Vector3Notification(NotificationType.OnPlayerReceiveDamage, Vector3.zero));
+        Engine.Step(1f / 60f);
+        Assert.True(explosion.activeSelf);
     }
 
     [Fact]
@@ -199,5 +205,19 @@ public class DriveTests : GameTest {
         UICamera.Click(GameObject.Find("ReturnToMenu"));
         Engine.Step(1f / 60f);
         Assert.Equal("MainMenu", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void PlayAgainOnAndroidAfterTheAdGoesOn() {
+        Drive();
+        Die();
+        Application.platform = RuntimePlatform.Android;
+        HZIncentivizedAd.fetch("continue-free");
+        UICamera.Click(GameObject.Find("PlayAgain"));
+        Assert.False(HZIncentivizedAd.isAvailable("continue-free"));
+        Assert.True(((BoolNotification)notes.Single(n => n.type == NotificationType.OnVideoShown)).varBool);
+        Assert.Equal(1, Count(NotificationType.OnPressedPlayAgain));
+        Assert.Equal(100, car.PlayerLife);
+        Assert.Null(GameObject.Find("GameOverPanel"));
     }
 }

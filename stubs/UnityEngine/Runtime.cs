@@ -20,7 +20,6 @@ namespace UnityEngine {
 
     public enum RuntimePlatform {
         LinuxPlayer,
-        WindowsPlayer,
         Android,
         IPhonePlayer,
     }
@@ -39,8 +38,8 @@ namespace UnityEngine {
     public static class PlayerPrefs {
         private static readonly Dictionary<string, int> values = new Dictionary<string, int>();
 
-        public static int GetInt(string key, int defaultValue = 0) {
-            return values.TryGetValue(key, out int value) ? value : defaultValue;
+        public static int GetInt(string key) {
+            return values.TryGetValue(key, out int value) ? value : 0;
         }
 
         public static void SetInt(string key, int value) {
@@ -61,7 +60,6 @@ namespace UnityEngine {
     }
 
     public enum SendMessageOptions {
-        RequireReceiver,
         DontRequireReceiver,
     }
 }
