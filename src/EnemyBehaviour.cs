@@ -127,7 +127,7 @@ public class EnemyBehaviour : MonoBehaviour
 		// collide with the enemy if it gets too close
 		Vector3 top = transformComponent.position;
 		
-		Vector3 diretion = transformComponent.TransformDirection(Vector3.forward);
+		Vector3 direction = transformComponent.TransformDirection(Vector3.forward);
 		
 		float distance = Vector3.Distance(lastEnemyPos, top);
 		
@@ -135,7 +135,7 @@ public class EnemyBehaviour : MonoBehaviour
 		{
 			// The ray is cast only as far as the object moved since the last clear frame, so only
 			// a player it passed through is caught.
-			if (Physics.Raycast(top, diretion, out hit, distance))
+			if (Physics.Raycast(top, direction, out hit, distance))
 			{
 				if (hit.transform.tag == "Player")
 				{

@@ -106,13 +106,13 @@ public class FenceBehaviour : MonoBehaviour
 		// collide with the enemy if it gets too close
 		Vector3 top = transformComponent.position;
 		
-		Vector3 diretion = transformComponent.TransformDirection(Vector3.forward);
+		Vector3 direction = transformComponent.TransformDirection(Vector3.forward);
 		
 		float distance = Vector3.Distance(lastEnemyPos, top);
 		
 		if (distance > 0)
 		{
-			if (Physics.Raycast(top, diretion, out hit, distance))
+			if (Physics.Raycast(top, direction, out hit, distance))
 			{
 				if (hit.transform.tag == "Player")
 				{

@@ -369,13 +369,13 @@ public class PlayerControls : MonoBehaviour
         while(Time.time < endTime) {
             // Renderers are fetched every cycle, so children added mid-blink are included. A cycle
             // of 0.4 s can end up to 0.4 s after endTime, with everything visible.
-            Renderer[] rendererers = gameObject.GetComponentsInChildren<Renderer>();
-            for(int i=0;i<rendererers.Length;i++) {
-                rendererers[i].enabled = false;
+            Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+            for(int i=0;i<renderers.Length;i++) {
+                renderers[i].enabled = false;
             }
             yield return new WaitForSeconds(0.2f);
-            for(int i=0;i<rendererers.Length;i++) {
-                rendererers[i].enabled = true;
+            for(int i=0;i<renderers.Length;i++) {
+                renderers[i].enabled = true;
             }
             yield return new WaitForSeconds(0.2f);
         }
