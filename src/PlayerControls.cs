@@ -56,7 +56,7 @@ public class PlayerControls : MonoBehaviour
 	void Start () {
         hitPosition = Vector3.zero;
         totalSteps = 0;
-        halfScreenWidth = (float)Screen.width * 0.5f;                                               // Mitad de la pantalla
+        halfScreenWidth = Screen.width * 0.5f;                                                      // Mitad de la pantalla
         AnimationTimer = 0f;
         isGrounded = true;
         isJumpButtonPressed = false;
